@@ -120,6 +120,7 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.Mastodon.Forms
                     string accessToken = tokenTaskResult.AccessToken;
 
                     this.finished = true;
+                    this.Enabled = true;
 
                     this.AuthenticateFinish(
                         this,

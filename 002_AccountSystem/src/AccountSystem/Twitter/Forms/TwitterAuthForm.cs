@@ -1,3 +1,5 @@
+using Tordadex.Applications.TweetLive.AccountSystem.Mastodon.Forms;
+
 namespace Tordadex.Applications.TweetLive.AccountSystem.Twitter.Forms
 {
     /// <summary>
