@@ -3,7 +3,7 @@
 # on https://localhost:8443), runs the command it is given, and stops the instance after
 # (one that is already running is used and left running).
 stubs=$(cd "$(dirname "$0")" && pwd)
-[ -f "$stubs/cert.pem" ] || openssl req -x509 -newkey rsa:2048 -nodes -subj /CN=localhost -addext subjectAltName=DNS:localhost \
+[ -f "$stubs/cert.pem" ] || openssl req -x509 -newkey rsa:2048 -nodes -subj "/O=TweetLive stand-in $(date +%s)/CN=localhost" -addext subjectAltName=DNS:localhost \
     -keyout "$stubs/key.pem" -out "$stubs/cert.pem" -days 30 2>/dev/null || exit 1
 cert-sync --user "$stubs/cert.pem" >/dev/null || exit 1
 gcc -shared -fPIC -o "$stubs/libwininet.so" "$stubs/wininet.c" || exit 1
