@@ -6,7 +6,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 PORT = 8443
 AVATAR = base64.b64decode("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGP4DwQACfsD/fteaysAAAAASUVORK5CYII=")
 ids = itertools.count(1)
-codes, tokens, users, media, statuses = {}, {}, {}, set(), {}
+codes, tokens, media, statuses = {}, {}, set(), {}
 
 
 class Instance(BaseHTTPRequestHandler):
@@ -56,9 +56,9 @@ class Instance(BaseHTTPRequestHandler):
             if codes.get(code, "") != form.get("client_id", [None])[0]:
                 return self.reply(400, {"error": "invalid_grant"})
             del codes[code]
-            user = "user%d" % (len(users) + 1)
+            user = "user%d" % (len(tokens) + 1)
             token = secrets.token_hex(16)
-            users[user], tokens[token] = token, user
+            tokens[token] = user
             print("sign-in: %s" % user, flush=True)
             return self.reply(200, {"access_token": token, "token_type": "Bearer", "scope": "read write", "created_at": 0})
         user = self.user()
