@@ -13,6 +13,8 @@ using Tordadex.Applications.TweetLive.AccountSystem.Mastodon;
 using Tordadex.Applications.TweetLive.AccountSystem.Mastodon.Forms;
 using Tordadex.Applications.TweetLive.AccountSystem.MastodonAddon;
 using Tordadex.Applications.TweetLive.PlayingInformations;
+using Tordadex.Applications.TweetLive.UserInterface;
+using Tordadex.AssemblyInformationUtility;
 using Tordadex.StreamArchive;
 using Xunit;
 
@@ -141,6 +143,23 @@ namespace Tordadex.Applications.TweetLive.Tests
             Assert.Equal(parent.Name, restored.Name);
             Assert.Equal(parent.ChildAccounts[0].Name, restored.ChildAccounts[0].Name);
             Assert.True(restored.SendState(AccountSystemTests.State, true, false).ResendResult);
+        }
+
+        [Fact]
+        public void MainFormKeepsAnAccountThatCanNotBeRestoredAtStart()
+        {
+            TweetLiveAccountUtility.AddtionalClients.Add(AccountSystemTests.LoadClient("localhost:1\ntweetlive\nsecret\nunreachable"));
+            string path = EntryAssemblyInformation.Dir + "\\Accounts.dat";
+            using (var stream = File.Create(path))
+                new BinaryFormatter().Serialize(stream, new TweetLiveReauthenticateData[] { new TweetLiveMastodonGeneralReauthenticateData { ServiceId = "unreachable", AccessToken = "token" } });
+            using (var form = new MainForm())
+            {
+                form.Show();
+                form.Close();
+            }
+            using (var stream = File.OpenRead(path))
+                Assert.Equal("token", ((TweetLiveMastodonGeneralReauthenticateData)((TweetLiveReauthenticateData[])new BinaryFormatter().Deserialize(stream)).Single()).AccessToken);
+            File.Delete(path);
         }
     }
 }

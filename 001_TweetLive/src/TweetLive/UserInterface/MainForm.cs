@@ -24,6 +24,7 @@ namespace Tordadex.Applications.TweetLive.UserInterface
 
         private List<ITweetLiveClient> clients = new List<ITweetLiveClient>();
         private List<ITweetLiveAccount> accounts = new List<ITweetLiveAccount>();
+        private List<TweetLiveReauthenticateData> unrestoredAccounts = new List<TweetLiveReauthenticateData>();
         private ITweetLiveAccount lastAccount;
         private ISendStateResult lastResult;
 
@@ -121,14 +122,26 @@ namespace Tordadex.Applications.TweetLive.UserInterface
                 using (var stream = File.OpenRead(AccountsPath))
                 {
                     foreach (var data in (TweetLiveReauthenticateData[])new BinaryFormatter().Deserialize(stream))
-                        this.AddAccount(() => this.FindClient(data.ServiceId).Reauthenticate(data));
+                        this.AddAccount(() =>
+                        {
+                            try
+                            {
+                                return this.FindClient(data.ServiceId).Reauthenticate(data);
+                            }
+                            catch (Exception ex)
+                            {
+                                this.unrestoredAccounts.Add(data);
+                                this.Log(ex.GetBaseException().Message);
+                                throw;
+                            }
+                        });
                 }
             }
 
             this.FormClosing += (sender, e) =>
             {
                 using (var stream = File.Create(AccountsPath))
-                    new BinaryFormatter().Serialize(stream, this.accounts.Select(account => account.GetReauthenticateData()).ToArray());
+                    new BinaryFormatter().Serialize(stream, this.accounts.Select(account => account.GetReauthenticateData()).Concat(this.unrestoredAccounts).ToArray());
             };
         }
 
