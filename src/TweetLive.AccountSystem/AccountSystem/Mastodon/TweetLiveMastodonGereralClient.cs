@@ -3,7 +3,6 @@ using System.Drawing;
 using Mastonet;
 using Mastonet.Entities;
 
-using Tordadex.Collections;
 using Tordadex.Applications.TweetLive.AccountSystem.InternetNatives;
 using Tordadex.Applications.TweetLive.AccountSystem.Mastodon;
 using Tordadex.Applications.TweetLive.AccountSystem.Mastodon.Forms;
@@ -138,22 +137,18 @@ namespace Tordadex.Applications.TweetLive.AccountSystem.Mastodon
                 return arv;
 
             foreach (var item in md_reauthData.ChildAccountData)
-                ((NativeExtendableList<ITweetLiveAccount>)arv.ChildAccounts).Add(Reauthenticate(item));
+                arv.ChildAccounts.Add(Reauthenticate(item));
 
             return arv;
         }
 
         public AppRegistration GetMastodonClientAppRegistration()
         {
-            string instanceHost = this.InstanceHost;
-            string id = this.ConsumerKey;
-            string secret = this.ConsumerSecret;
-
             return new AppRegistration
             {
-                Instance = instanceHost,
-                ClientId = id,
-                ClientSecret = secret,
+                Instance = this.InstanceHost,
+                ClientId = this.ConsumerKey,
+                ClientSecret = this.ConsumerSecret,
                 Scope = Scope.Read | Scope.Write
             };
         }
